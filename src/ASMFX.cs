@@ -112,7 +112,7 @@ public class ASMFX : MonoBehaviour {
 	
 	
 	public static void OpenQuickTransition(float _time = 1.0f, GameObject _go = null, string _functionName = ""){
-
+		FadeFromBlack(_time, _go, _functionName);
 
 	}
 

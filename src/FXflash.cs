@@ -35,9 +35,11 @@ public class FXflash : FXchild {
 				}
 			}
 			else {
-				BM();			// <- Callback				
+				if (!b_Finished){
+					BM();			// <- Callback
+				}
 				// A fade-to-black overlay stays drawn and active after finishing, so the screen
-				// stays black. Its callback is broadcast again every frame after that.
+				// stays black. Its callback is sent once.
 				if (!b_FadeTo){
 					b_Active = false;
 					Destroy(this.gameObject);

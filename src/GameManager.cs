@@ -1177,8 +1177,8 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Dragging more than 40 pixels right moves the row's tiles by 2 places, and dragging more than
-	/// 40 pixels left moves them back by 1. The tiles wrap around the row. Releasing the mouse ends
+	/// Dragging more than 40 pixels right or left moves the row's tiles one place that way. The
+	/// tiles wrap around the row. Releasing the mouse ends
 	/// the slide and runs the cascade.
 	/// </summary>
 	IEnumerator SlidingRow(int selCol)
@@ -1205,7 +1205,7 @@ public class GameManager : MonoBehaviour {
 		while(true)
 		{
 			if(Input.mousePosition.x - lastPos.x > 40)
-				dir = 2;
+				dir = 1;
 			else if(Input.mousePosition.x - lastPos.x < -40)
 				dir = -1;
 			else
@@ -1230,8 +1230,8 @@ public class GameManager : MonoBehaviour {
 				for(int i=0; i<slideItems.Count; i++)
 				{
 					// C# % keeps the sign of the left operand, hence the fix-up. For example, with
-					// 6 tiles, i 0 and dir -1 give -1, corrected to 5. With i 5 and dir 2 the
-					// result is 7 % 6 = 1.
+					// 6 tiles, i 0 and dir -1 give -1, corrected to 5. With i 5 and dir 1 the
+					// result is 6 % 6 = 0.
 					tmpMod = (i+dir) % slideItems.Count;
 					if(tmpMod < 0)
 					{

@@ -31,6 +31,8 @@ public class SquareAdBH : MonoBehaviour {
 
     public void SetDefault()
     {
+        Setup(t_DefaultImage, sURL);
+        Toggle(true);
     }
 
     /// <summary>

@@ -1,0 +1,6 @@
+public enum PlatformType {
+	GPlay,
+	IOS,
+	Amazon,
+	WP8
+}
