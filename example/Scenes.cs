@@ -107,7 +107,7 @@ public static class Scenes
 		GameObject scale = Obj("GUIScale");
 		GUIScale guiScale = scale.AddComponent<GUIScale>();
 		guiScale.baseResolution = new Vector2(Screen.width, Screen.height);
-		guiScale.pTexs = new[] { Art("logo") };
+		guiScale.pTexs = new[] { new Texture2D(160, 50) { name = "logo" } };
 		GameObject logo = Obj("logo");
 		GUITexture logoTex = logo.AddComponent<GUITexture>();
 		logoTex.texture = Art("logo");

@@ -38,7 +38,7 @@ namespace UnityEngine
 		/// <summary>Clears the whole player state, DontDestroyOnLoad objects included.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in objects) g.destroyed = true;
+			foreach (GameObject g in objects.ToArray()) DestroyNow(g);
 			objects.Clear(); toDestroy.Clear(); coroutines.Clear(); Sounds.Clear(); Urls.Clear(); Boxes.Clear();
 			PlayerPrefs.ints.Clear();
 			Time.time = Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.deltaTime = 0;
@@ -113,7 +113,8 @@ namespace UnityEngine
 		static void DestroyNow(Object o)
 		{
 			GameObject g = o as GameObject;
-			if (g == null)
+			if (o.destroyed) return;
+			if ((object)g == null)
 			{
 				Component c = (Component)o;
 				c.destroyed = true;
