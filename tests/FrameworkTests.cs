@@ -141,6 +141,7 @@ public class FrameworkTests
 		Assert.False(PlatformSetup.IsReady());
 		Play.Do("tap btn_start", "wait 0.1");
 		Assert.Single(Object.FindObjectsOfType(typeof(PlatformSetup)));
+		Assert.Equal(0, Play.Count("Exception"));
 		Assert.Equal(1, Play.Count("AddToTotal done"));
 	}
 

@@ -81,10 +81,10 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 			Boxes.Clear();
 			ForBehaviours(b => b.started, b => Call(b, "OnGUI", new object[0]));
+			if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadNow(level); }
 			foreach (Object o in toDestroy.ToArray()) DestroyNow(o);
 			toDestroy.Clear();
 			Input.Clear();
-			if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadNow(level); }
 		}
 
 		static void ForBehaviours(Func<MonoBehaviour, bool> when, Action<MonoBehaviour> act)
