@@ -126,7 +126,7 @@ public static class Program
 		if (gm != null)
 		{
 			s.AppendLine("level " + gm.txtLevel.text + "  time " + gm.txtTime.text + "  score " + gm.txtScore.text);
-			if (gm.levelState != null && gm.cellState != null)
+			if (gm.lvlW > 0)
 			{
 				s.AppendLine("board (kind; > selected, # cell covered, ! hint):");
 				for (int j = 0; j < gm.lvlH; j++)

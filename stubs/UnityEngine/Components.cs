@@ -47,7 +47,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material[] materials = { new Material() };
-		public Material material { get { return materials[0]; } set { materials[0] = value; } }
+		public Material material { get { return materials[0]; } }
 
 		/// <summary>Each copy gets its own materials.</summary>
 		internal override Component CloneFor(GameObject owner)

@@ -64,7 +64,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static int Abs(int v) { return System.Math.Abs(v); }
-		public static float Abs(float v) { return System.Math.Abs(v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 	}

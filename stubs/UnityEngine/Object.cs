@@ -71,7 +71,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeInHierarchy { get { return !destroyed && activeSelf && (transform.parent == null ? !prefab : transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value)
@@ -165,7 +164,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public Renderer renderer { get { return go.renderer; } }
 		public Collider collider { get { return go.collider; } }
 		public AudioSource audio { get { return go.audio; } }
@@ -173,7 +171,6 @@ namespace UnityEngine
 		public GUIText guiText { get { return go.guiText; } }
 		public GUITexture guiTexture { get { return go.guiTexture; } }
 		public void SendMessage(string method, object value = null) { go.SendMessage(method, value); }
-		public void BroadcastMessage(string method, object value = null) { go.BroadcastMessage(method, value); }
 
 		internal virtual Component CloneFor(GameObject owner)
 		{
@@ -214,7 +211,6 @@ namespace UnityEngine
 		public Vector3 lossyScale { get { Vector3 s = m_Parent == null ? Vector3.one : m_Parent.lossyScale; return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z); } }
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public Transform Find(string name) { return children.FirstOrDefault(c => c.name == name); }
 	}
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeOutBounce }
+	public enum EaseType { easeOutBounce }
 
 	Hashtable m_Args;
 	Vector3 m_From, m_To;
