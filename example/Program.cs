@@ -39,6 +39,7 @@ public static class Program
 		string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
 		float a, b;
+		int width, height;
 		Vector3 at;
 		switch (w[0])
 		{
@@ -68,8 +69,10 @@ public static class Program
 				}
 				break;
 			case "screen":
-				if (w.Length == 3 && int.TryParse(w[1], out Screen.width) && int.TryParse(w[2], out Screen.height))
+				if (w.Length == 3 && int.TryParse(w[1], out width) && int.TryParse(w[2], out height))
 				{
+					Screen.width = width;
+					Screen.height = height;
 					Engine.Step();
 					return;
 				}
@@ -96,12 +99,15 @@ public static class Program
 		return true;
 	}
 
+	/// <summary>Press and release; a scene the tap loads starts in one more frame, as the screen shows it.</summary>
 	static void Tap(Vector3 at)
 	{
+		int loads = Engine.Loads;
 		Input.Press(at);
 		Engine.Step();
 		Input.Release(at);
 		Engine.Step();
+		if (Engine.Loads != loads) Engine.Step();
 	}
 
 	static void Drag(Vector3 at, float dx)

@@ -106,7 +106,8 @@ public static class Scenes
 
 		GameObject scale = Obj("GUIScale");
 		GUIScale guiScale = scale.AddComponent<GUIScale>();
-		guiScale.baseResolution = new Vector2(Screen.width, Screen.height);
+		// The size the scene is laid out for; GUIScale.Start scales it to the screen it loads on.
+		guiScale.baseResolution = new Vector2(960, 640);
 		guiScale.pTexs = new[] { new Texture2D(160, 50) { name = "logo" } };
 		GameObject logo = Obj("logo");
 		GUITexture logoTex = logo.AddComponent<GUITexture>();

@@ -230,6 +230,15 @@ public class GameTests
 		Assert.Equal(new Vector2(240, 310), title.pixelOffset);
 		Assert.Equal(10, title.fontSize);
 		Assert.Equal(new Rect(200, 290, 80, 25), logo.pixelInset);
+		Play.Do("screen big 300", "tap btn_start");
+		GUIText restart = GameObject.Find("btn_start").guiText;
+		Assert.Equal(new Vector2(40, 240), restart.pixelOffset);
+		Assert.Equal(10, restart.fontSize);
+		Play.Do("screen 960 640");
+		Assert.Equal(new Vector2(80, 480), restart.pixelOffset);
+		Assert.Equal(20, restart.fontSize);
+		title = GameObject.Find("title").guiText;
+		logo = GameObject.Find("logo").guiTexture;
 
 		GUIScale scale = Object.FindObjectOfType(typeof(GUIScale)) as GUIScale;
 		scale.resetScaleWith(new Vector2(960, 640));

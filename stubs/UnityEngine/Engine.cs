@@ -21,6 +21,9 @@ namespace UnityEngine
 		static string pendingLevel;
 		static GameObject pressed;
 
+		/// <summary>How many scenes have loaded.</summary>
+		public static int Loads;
+
 		/// <summary>Sounds played and URLs opened, for the host's screen.</summary>
 		public static List<string> Sounds = new List<string>(), Urls = new List<string>();
 		/// <summary>GUI boxes and buttons drawn in the last frame's OnGUI.</summary>
@@ -54,6 +57,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in Roots().Where(g => !g.keep)) DestroyNow(g);
 			Application.loadedLevelName = name;
+			Loads++;
 			GameObject[] kept = Roots().ToArray();
 			loading = true;
 			try { scenes[name](); }
