@@ -13,18 +13,19 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Start(args.FirstOrDefault(a => !a.StartsWith("--")) ?? "game", args.Contains("--offline"));
+		Engine.Step();
 		string line;
 		while ((line = Console.ReadLine()) != null)
 			Run(line);
 	}
 
+	/// <summary>Loads the first scene; its first frame is the caller's next step.</summary>
 	public static void Start(string scene, bool offline)
 	{
 		Scenes.Register();
 		Application.platform = RuntimePlatform.Android;
 		Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 		Engine.LoadNow(scene);
-		Engine.Step();
 	}
 
 	public static void Frames(float seconds)

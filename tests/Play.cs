@@ -24,10 +24,7 @@ static class Play
 		UnityEngine.Random.seed = 7;
 		Log = new StringWriter();
 		Console.SetOut(Log);
-		Scenes.Register();
-		Application.platform = RuntimePlatform.Android;
-		Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
-		Engine.LoadNow(scene);
+		Program.Start(scene, offline);
 		if (beforeFirstFrame != null) beforeFirstFrame();
 		Engine.Step();
 		return Object.FindObjectOfType(typeof(GameManager)) as GameManager;
