@@ -6,7 +6,7 @@ using UnityEngine;
 public class AdManager : MonoBehaviour {
 
 	public SquareAdBH m_SQ;
-	SquareAdBH m_Bnr;
+	public SquareAdBH m_Bnr;
 
 	public bool b_Wait4ADCP = false;
 	public bool b_HasBanner = false;
@@ -131,9 +131,9 @@ public class AdManager : MonoBehaviour {
 	
 	public void ToggleSquare(bool b)
 	{
-		// Does nothing unless a square was requested. Hiding also clears auto-show, so later loads
-		// stay hidden.
-		if(b_NeedSquare)
+		// Does nothing unless a square was requested and its holder found. Hiding also clears
+		// auto-show, so later loads stay hidden.
+		if(b_NeedSquare && m_SQ != null)
 		{
 			if(b)
 			{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class GUIScale : MonoBehaviour {
 
@@ -6,6 +7,8 @@ public class GUIScale : MonoBehaviour {
     public GUITexture[] guiTexs;
     public GUIText[] guiTxts;
     private Vector2 wh;
+    // Each text's first font size and the screen width it was made for.
+    private Dictionary<GUIText, Vector2> fontSizes = new Dictionary<GUIText, Vector2>();
     private Vector2 resolutionRatio = Vector2.zero;
 
     public Vector2 baseResolution;
@@ -64,8 +67,12 @@ public class GUIScale : MonoBehaviour {
         {
             guiTx.pixelOffset = new Vector2(resolutionRatio.x * guiTx.pixelOffset.x, resolutionRatio.y * guiTx.pixelOffset.y);            
             // Font size follows only the horizontal ratio and truncates, so 15 * 0.5 = 7.5 becomes
-            // 7.
-            guiTx.fontSize = (int)(guiTx.fontSize * resolutionRatio.x);
+            // 7. It is taken from the first size, so going back to that width gives 15 again.
+            if (!fontSizes.ContainsKey(guiTx))
+            {
+                fontSizes[guiTx] = new Vector2(guiTx.fontSize, baseResolution.x);
+            }
+            guiTx.fontSize = (int)(fontSizes[guiTx].x * Screen.width / fontSizes[guiTx].y);
         }
 
         Debug.Log(":" + Screen.width + ":" + Screen.height);

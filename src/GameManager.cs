@@ -1171,7 +1171,7 @@ public class GameManager : MonoBehaviour {
 	
 	public Transform GetItem(int index)
 	{
-		int row = index / lvlW;
+		int row = index / lvlH;
 		int col = index % lvlH;
 		return GetItem(row, col);
 	}
@@ -1199,6 +1199,7 @@ public class GameManager : MonoBehaviour {
 				continue;
 			}
 			itemTable[i][selCol].animation.Play("slide_row");
+			slideItems.Add(itemTable[i][selCol]);
 		}
 		yield return null;
 

@@ -11,6 +11,9 @@ public class LordPanelBH : MonoBehaviour
 	void Awake()
 	{
 		lp = this;
+		// The UICamera is looked up under this object's parent. CanTouch reads it without a null
+		// check.
+		UI_Cam = transform.parent.GetComponentInChildren<UICamera>();
 	}
 
 	void Start()
@@ -18,9 +21,6 @@ public class LordPanelBH : MonoBehaviour
 		Time.timeScale = 1f;
 		b_Wait4ADCP = false;
 		
-		// The UICamera is looked up under this object's parent. CanTouch reads it without a null
-		// check.
-		UI_Cam = transform.parent.GetComponentInChildren<UICamera>();
 		ToggleTouch(true);
 	}
 

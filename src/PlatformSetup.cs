@@ -50,7 +50,7 @@ public class PlatformSetup : MonoBehaviour
 		ps = this;
 		DontDestroyOnLoad(gameObject);
 
-		BundleID = "1.0";
+		BundleVersion = "1.0";
 
 		// Detection by device model takes precedence over Application.platform.
 		if(SystemInfo.deviceModel.Contains("Amazon"))

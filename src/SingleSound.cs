@@ -3,6 +3,7 @@ using UnityEngine;
 public class SingleSound : MonoBehaviour {
 	
 	private bool b_Playing;
+	private float f_StartTime;
 	
 	public void Setup(AudioClip _au, float _pitch){
 		audio.clip = _au;
@@ -15,6 +16,7 @@ public class SingleSound : MonoBehaviour {
 	public void Play(float _delay = 0.0f){
 		if (b_Playing == false){
 			audio.PlayDelayed(_delay);
+			f_StartTime = Time.realtimeSinceStartup + _delay;
 		}
 		b_Playing = true;
 	}
@@ -22,8 +24,8 @@ public class SingleSound : MonoBehaviour {
 	void Update(){
 		if (b_Playing){
 			// Once the clip stops, the object removes itself. A delayed clip that has not yet
-			// started reports that it is not playing.
-			if (audio.isPlaying == false){
+			// started reports that it is not playing, so it is kept until its start time.
+			if (audio.isPlaying == false && Time.realtimeSinceStartup >= f_StartTime){
 				b_Playing = false;
 				Destroy(gameObject);			
 			}						

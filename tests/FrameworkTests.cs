@@ -50,6 +50,9 @@ public class FrameworkTests
 		Play.Do("tap btn_start", "wait 0.1", "tap btn_interstitial");
 		Assert.True(LordPanelBH.CanTouch());
 		Assert.Equal(1, Play.Count("AdManager.ShowInterstitial"));
+		Engine.LoadNow("game");
+		LordPanelBH.ToggleTouch(false);
+		Assert.False((Object.FindObjectOfType(typeof(UICamera)) as UICamera).useTouch);
 	}
 
 	[Fact]

@@ -250,6 +250,8 @@ public class GameTests
 		GameObject.Find("title").AddComponent<GUITexture>().pixelInset = new Rect(10, 20, 100, 40);
 		scale.fixGuiTextsByTexture();
 		Assert.Equal(new Vector2(60, 40), title.pixelOffset);
+		Play.Do("screen 700 640", "screen 960 640");
+		Assert.Equal(20, restart.fontSize);
 	}
 
 	[Fact]
@@ -271,5 +273,13 @@ public class GameTests
 		AudioStore.use.playSound(AudioStore.use.audio, "selectJ", 0);
 		AudioStore.use.SendMessage("PlayJS", "burst");
 		Assert.Equal(new[] { "bite x1.5", "moveJ", "burst" }, Engine.Sounds);
+
+		SingleSound later = (Object.Instantiate(AudioStore.use.go_SFX) as GameObject).GetComponent<SingleSound>();
+		later.Setup(AudioStore.use.store[0].clip, 1f);
+		later.Play(0.5f);
+		Play.Do("wait 0.3");
+		Assert.True(later);
+		Play.Do("wait 1");
+		Assert.False(later);
 	}
 }
