@@ -605,22 +605,22 @@ public class GameManager : MonoBehaviour {
 		bRep = true;
 		int i = 0;
 		int j = 0;
-		bool bf = false;
+		bool gapFound = false;
 		while(!isCompleteTable())
 		{
 			moveItems.Clear();
 			for(i=0; i<lvlW; i++)
 			{
-				bf = false;
+				gapFound = false;
 				for(j=lvlH-1; j>=0; j--)
 				{
 					// The column is scanned from the bottom up. Everything above the lowest gap
 					// falls, up to the first empty place.
-					if(levelState[i][j] == -1 && !bf)
+					if(levelState[i][j] == -1 && !gapFound)
 					{
-						bf = true;
+						gapFound = true;
 					}
-					else if(bf)
+					else if(gapFound)
 					{
 						if(levelState[i][j] == 0)
 							break;
@@ -677,24 +677,24 @@ public class GameManager : MonoBehaviour {
 			// most bottom new create item
 			if(moveItems.Count == 0)
 			{
-				for(int y=0; y<lvlW; y++)
+				for(int x=0; x<lvlW; x++)
 				{
-					for(int x=0; x<lvlH; x++)
+					for(int y=0; y<lvlH; y++)
 					{
-						if(levelState[y][x] == -1)
+						if(levelState[x][y] == -1)
 						{
 							int rnd = Random.Range(1, questOrder[curLevel].itemCnt+1);
 							
 							GameObject go = Instantiate(itemPrefab, 
-							                            new Vector3(-lvlW/2+y, 0, lvlH/2-x+1), 
+							                            new Vector3(-lvlW/2+x, 0, lvlH/2-y+1), 
 							                            Quaternion.identity) as GameObject;
-							go.name = "item_" + y + "_" + x;
+							go.name = "item_" + x + "_" + y;
 							go.renderer.material.mainTexture = Resources.Load("choco_" + rnd) as Texture2D;
-							Vector3 newPos = new Vector3(-lvlW/2+y, 0, lvlH/2-x);
+							Vector3 newPos = new Vector3(-lvlW/2+x, 0, lvlH/2-y);
 							
-							levelState[y][x] = rnd;
+							levelState[x][y] = rnd;
 							itemTRs.Add(go.transform);
-							itemTable[y][x] = go.transform;
+							itemTable[x][y] = go.transform;
 							StartCoroutine(MoveToPos(go.transform, newPos, 0.2f));
 						}
 					}
