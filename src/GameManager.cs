@@ -709,14 +709,13 @@ public class GameManager : MonoBehaviour {
 	IEnumerator MoveToPos(Transform tr, Vector3 pos, float delay = 0.2f)
 	{
 		float t = 0;
-		Vector3 targetPos = pos;
 		while(t < delay)
 		{
-			tr.position = Vector3.Lerp(tr.position, targetPos, Time.deltaTime*5);
+			tr.position = Vector3.Lerp(tr.position, pos, Time.deltaTime*5);
 			t += Time.deltaTime;
 			yield return null;
 		}
-		tr.position = targetPos;
+		tr.position = pos;
 		// Snaps every tile on the board, not just this one, to its grid position and name. This
 		// corrects drift left by interrupted lerps.
 		FixPosition();
@@ -1184,7 +1183,6 @@ public class GameManager : MonoBehaviour {
 	IEnumerator SlidingRow(int selCol)
 	{
 		Vector3 lastPos = Input.mousePosition;
-		Vector3 tempPos = Vector3.zero;
 		int moves = 0;
 		int dir = 0;
 		int tmpMod = 0;
