@@ -241,9 +241,9 @@ public class GameManager : MonoBehaviour {
 
 	public static void AfterCompleteStage()
 	{
-		// Stage index 25 ends the run by loading the "end" scene instead of building another
-		// stage.
-		if(gm.curLevel == 25)
+		// The index past the last stage ends the run by loading the "end" scene instead of
+		// building another stage.
+		if(gm.curLevel == GameStage.stages.Length)
 		{
 			Application.LoadLevel("end");
 		}
