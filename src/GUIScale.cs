@@ -6,7 +6,7 @@ public class GUIScale : MonoBehaviour {
     public Texture2D[] pTexs;
     public GUITexture[] guiTexs;
     public GUIText[] guiTxts;
-    private Vector2 wh;
+    private Vector2 screenSize;
     // Each text's first font size and the screen width it was made for.
     private Dictionary<GUIText, Vector2> fontSizes = new Dictionary<GUIText, Vector2>();
     private Vector2 resolutionRatio = Vector2.zero;
@@ -32,8 +32,8 @@ public class GUIScale : MonoBehaviour {
     /// </summary>
     void OnGUI()
     {
-        wh = new Vector2(Screen.width, Screen.height);
-        if(wh != baseResolution)
+        screenSize = new Vector2(Screen.width, Screen.height);
+        if(screenSize != baseResolution)
         {
             resetScale();
         }
@@ -118,9 +118,9 @@ public class GUIScale : MonoBehaviour {
             // Zero scale lets pixelInset alone set the size. A 128x64 texture gets (-64, -32, 128,
             // 64), centered on the viewport middle.
             obj.transform.localScale = new Vector3(0.0f, 0.0f, 1);
-            GUITexture GUITexT = obj.AddComponent(typeof(GUITexture)) as GUITexture;
-            GUITexT.texture = tex;
-            GUITexT.pixelInset = new Rect(-tex.width / 2, -tex.height / 2, tex.width, tex.height);
+            GUITexture guiTex = obj.AddComponent<GUITexture>();
+            guiTex.texture = tex;
+            guiTex.pixelInset = new Rect(-tex.width / 2, -tex.height / 2, tex.width, tex.height);
         }
     }
     public void fixGuiTextsByTexture()
