@@ -25,9 +25,9 @@ public class AudioStore : MonoBehaviour
 			use.go_SFX.transform.parent = use.transform;
 			use.go_SFX.name = "SS_original";
 			use.go_SFX.AddComponent<SingleSound>();
-			AudioSource aSo = use.go_SFX.AddComponent<AudioSource>();
-			aSo.playOnAwake = false;
-			aSo.panLevel = 0f;
+			AudioSource audioSource = use.go_SFX.AddComponent<AudioSource>();
+			audioSource.playOnAwake = false;
+			audioSource.panLevel = 0f;
 		}
 		else
 			GameObject.Destroy(gameObject);
