@@ -49,16 +49,10 @@ public class SquareAdBH : MonoBehaviour {
 			AD.mainTexture = tImage;
 		}
 
-		Vector3 newpos = AD.transform.localPosition;
-		newpos.z+=2;
-
 		// The backing is sized 10% larger than the ad, so a 200x200 ad gets a 220x220 border. The
 		// int cast truncates.
-		float newW = AD.width * 1.1f;
-		float newH = AD.height * 1.1f;
-
-        BG.width = (int)newW;
-        BG.height = (int)newH;
+        BG.width = (int)(AD.width * 1.1f);
+        BG.height = (int)(AD.height * 1.1f);
 
 		// The tap area matches the ad itself, not the larger backing.
 		GetComponent<BoxCollider>().size = new Vector3(AD.width, AD.height, 1);
