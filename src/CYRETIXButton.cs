@@ -48,11 +48,7 @@ public class CYRETIXButton : MonoBehaviour
 			m_Label = transform.Find("Label").GetComponent<UILabel>();
 
 		// Example: a 200x80 widget gives a 200x80x1 box.
-		Vector3 v=Vector3.zero;
-		v.x += m_Widget.width;
-		v.y += m_Widget.height;
-		v.z = 1f;
-		m_Box.size= v;
+		m_Box.size = new Vector3(m_Widget.width, m_Widget.height, 1f);
 
 		if(go_AnimTarget == null)
 			go_AnimTarget = m_Widget.gameObject;
